@@ -112,6 +112,7 @@ public class CombatManager : MonoBehaviour
                 }
                 else if (enemy.CompareTag("Enemy"))
                 {
+                    GameProgress.Instance.IncrementEnemiesDefeated();
                     Debug.Log("Enemy defeated.");
                 }
             }

@@ -104,9 +104,9 @@ public class PlayerActionsController : MonoBehaviour
         if (enemyStatsManager != null && statsManager != null)
         {
             // Flat subtraction: Damage 12 against Defense 5 deals 7. When Defense is higher the
-            // difference is negative, TakeDamage applies 0, and the log and popup show the
-            // negative number.
+            // damage is 0, never negative.
             int damage = statsManager.Damage - enemyStatsManager.Defense;
+            damage = Mathf.Max(damage, 0); // Ensure damage is non-negative
             enemyStatsManager.TakeDamage(damage);
             Debug.Log($"Enemy takes {damage} damage. Current HP: {enemyStatsManager.CurrentHP}");
 
@@ -146,9 +146,9 @@ public class PlayerActionsController : MonoBehaviour
         {
             GameObject popup = Instantiate(damagePopupPrefab, position, Quaternion.identity);
             DamagePopup damagePopup = popup.GetComponent<DamagePopup>();
-            damagePopup.Setup(healAmount);
-            // Reuses the damage popup prefab and changes only the text color.
+            // Reuses the damage popup prefab and changes only the text color, before Setup reads it.
             damagePopup.textMesh.color = Color.green; // Set the text color to green for healing
+            damagePopup.Setup(healAmount);
         }
         else
         {

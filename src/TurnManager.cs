@@ -16,7 +16,7 @@ public class TurnManager : MonoBehaviour
 
     private bool isInCombat = false;
     /// <summary>
-    /// True from the start of EnemyTurn until EndEnemyTurn clears it.
+    /// True from the start of EnemyTurn until that turn ends, in combat or not.
     /// </summary>
     private bool isTurnInProgress = false;
     private GameObject enemy;
@@ -236,6 +236,7 @@ public class TurnManager : MonoBehaviour
         {
             EndEnemyTurn();
         }
+        isTurnInProgress = false; // The turn is over even when combat has ended
     }
 
     // End Player's turn (this is called after a player action)
