@@ -184,21 +184,21 @@ public class CombatTests
         StatsManager stats = new GameObject("Combatant").AddComponent<StatsManager>();
         stats.InitializeStats(50, 12, 3, 5);
         Assert.Equal(50, stats.CurrentHP);
+        stats.TakeDamage(10);
         stats.TakeDamage(-5);
+        Assert.Equal(40, stats.CurrentHP);
+        stats.Heal(80);
         Assert.Equal(50, stats.CurrentHP);
         stats.TakeDamage(60);
         Assert.Equal(0, stats.CurrentHP);
         Assert.False(stats.IsAlive());
-        stats.Heal(80);
-        Assert.Equal(50, stats.CurrentHP);
-        Assert.True(stats.IsAlive());
 
         stats.DisableStats();
-        stats.TakeDamage(10);
-        Assert.Equal(50, stats.CurrentHP);
+        stats.Heal(10);
+        Assert.Equal(0, stats.CurrentHP);
         stats.EnableStats();
-        stats.TakeDamage(10);
-        Assert.Equal(40, stats.CurrentHP);
+        stats.Heal(10);
+        Assert.True(stats.IsAlive());
     }
 
     [Fact]

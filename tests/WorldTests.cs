@@ -102,21 +102,28 @@ public class WorldTests
         Player.transform.position = Vector3.zero;
         Engine.Step();
         EnemyRandomWalk[] enemies = Object.FindObjectsOfType<EnemyRandomWalk>();
-        enemies[0].SetCanMove(false);
         Vector3[] start = enemies.Select(e => e.transform.position).ToArray();
+        Vector3? frozen = null;
 
         for (int frame = 0; frame < 720; frame++)
         {
             bool[] facingLeft = enemies.Select(e => e.GetComponent<SpriteRenderer>().flipX).ToArray();
             float[] x = enemies.Select(e => e.transform.position.x).ToArray();
             Engine.Step();
-            for (int i = 1; i < enemies.Length; i++)
+            for (int i = 0; i < enemies.Length; i++)
             {
                 float dx = enemies[i].transform.position.x - x[i];
                 Assert.True(System.Math.Abs(dx) < 1e-4 || facingLeft[i] == dx < 0);
             }
+            // The first enemy is frozen as soon as it sets off.
+            if (frozen == null && enemies[0].GetComponent<Animator>().GetBool("isWalking"))
+            {
+                enemies[0].SetCanMove(false);
+                Engine.Step();
+                frozen = enemies[0].transform.position;
+            }
         }
-        Assert.Equal(start[0], enemies[0].transform.position);
+        Assert.Equal(frozen, enemies[0].transform.position);
         Assert.False(enemies[0].GetComponent<Animator>().GetBool("isWalking"));
         Assert.All(enemies.Zip(start).Skip(1), e => Assert.True(!e.First.transform.position.Equals(e.Second) && Inside(spawner.spawnArea, e.First.transform.position)));
     }
@@ -136,6 +143,10 @@ public class WorldTests
     {
         StartGame();
         Assert.False(Shown("CharacterSelectionPanel"));
+        Do("move 0 -1");
+        Engine.Run(0.4f);
+        Do("move 0 0");
+        Engine.Step();
         Stats(Fight(-1)).CurrentHP = 1;
         Do("click AttackButton");
         Engine.Run(0.6f);

@@ -18,7 +18,7 @@ namespace UnityEngine
         static HashSet<(Collider2D, Collider2D)> contacts = new HashSet<(Collider2D, Collider2D)>();
         static readonly Dictionary<(Type, string), MethodInfo> methods = new Dictionary<(Type, string), MethodInfo>();
 
-        public static int frameCount { get; private set; }
+        static int frameCount;
 
         // A GameObject outside the scene: no Find, no messages, a source for Instantiate.
         public static GameObject Prefab(string name) => new GameObject(name, true);

@@ -23,7 +23,7 @@ namespace UnityEngine
         {
             Vector2 toTarget = target - current;
             float distance = toTarget.magnitude;
-            return distance <= maxDistanceDelta || distance == 0 ? target : current + toTarget * (maxDistanceDelta / distance);
+            return distance <= maxDistanceDelta ? target : current + toTarget * (maxDistanceDelta / distance);
         }
 
         public static Vector2 operator +(Vector2 a, Vector2 b) => new Vector2(a.x + b.x, a.y + b.y);
