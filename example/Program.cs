@@ -92,7 +92,8 @@ public static class Program
         lines.Add("shown: " + string.Join(", ", Scenes.Panels.Where(p => p != null && p.activeInHierarchy).Select(p => p.name)));
         lines.AddRange(Object.FindObjectsOfType<EnemyRandomWalk>().Select(e => $"{(e.GetComponent<BossController>() != null ? "boss" : "enemy")} {e.name}"
             + $" at {e.transform.position} tag {e.tag} HP {HP(e)} facing {(e.GetComponent<SpriteRenderer>().flipX ? "left" : "right")}"));
-        lines.AddRange(Object.FindObjectsOfType<Button>().Select(b => $"button {b.name}{(b.interactable ? "" : " (not interactable)")}"));
+        lines.AddRange(Object.FindObjectsOfType<Button>().Select(b => $"button {b.name}{(b.interactable ? "" : " (not interactable)")}"
+            + (b.GetComponent<Image>() is Image image ? " " + image.color : "")));
         lines.AddRange(Object.FindObjectsOfType<HPDisplay>().Select(h => $"HP texts: player \"{h.playerHPText.text}\", enemy \"{h.enemyHPText.text}\""));
         lines.AddRange(Object.FindObjectsOfType<DamagePopup>().Select(d => $"popup \"{d.textMesh.text}\" {d.textMesh.color} at {d.transform.position}"));
         if (GameProgress.Instance != null)
