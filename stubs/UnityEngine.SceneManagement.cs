@@ -13,15 +13,7 @@ namespace UnityEngine.SceneManagement
         public static void RegisterScene(string name, Action build) => scenes[name] = build;
 
         // Replaces the scene at the start of the next frame, keeping the DontDestroyOnLoad objects.
-        public static void LoadScene(string sceneName)
-        {
-            if (!scenes.ContainsKey(sceneName))
-            {
-                Debug.LogError("Scene '" + sceneName + "' couldn't be loaded because it has not been added to the build settings.");
-                return;
-            }
-            pending = sceneName;
-        }
+        public static void LoadScene(string sceneName) => pending = sceneName;
 
         internal static void LoadPending()
         {

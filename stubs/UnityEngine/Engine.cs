@@ -239,10 +239,6 @@ namespace UnityEngine
                 gameObject.components.ForEach(c => c.destroyed = true);
                 objects.Remove(gameObject);
             }
-            else if (obj is Component component)
-            {
-                component.gameObject.components.Remove(component);
-            }
             obj.destroyed = true;
         }
 
