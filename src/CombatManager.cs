@@ -27,7 +27,7 @@ public class CombatManager : MonoBehaviour
                 SetInCombatTag(character);
                 Debug.Log("Character " + character.name + " with tag " + character.tag + " added to combat.");
 
-                if (character.CompareTag("Player"))
+                if (character.GetComponent<PlayerMovement>() != null)
                 {
                     PlayerActionsController playerActionsController = character.GetComponent<PlayerActionsController>();
                     if (playerActionsController != null && turnManager != null)

@@ -29,6 +29,7 @@ public class EnemyController : MonoBehaviour
         if (animator != null)
         {
             animator.SetTrigger("Attack");
+            yield return null; // The animator enters the attack state on its next update
             yield return new WaitForSeconds(animator.GetCurrentAnimatorStateInfo(0).length);
         }
 

@@ -160,7 +160,8 @@ public class WorldTests
         Engine.Run(1.5f);
         Assert.False(Shown("CharacterSelectionPanel"));
 
-        GameObject slime = Fight(0);
+        GameObject slime = null;
+        Assert.DoesNotContain("[Error]", Log(() => slime = Fight(0))); // CombatManager hands the new player on
         Do("click AttackButton");
         Engine.Run(0.6f);
         Assert.Equal(24 - (16 - 2), Stats(slime).CurrentHP);
