@@ -50,7 +50,7 @@ public class EnemySpawn : MonoBehaviour
 
     /// <summary>
     /// Draws uniform points inside the collider's world-space bounds at z = 0 until one lies at
-    /// least minDistance from every stored position. positionError stays true for an acceptable
+    /// least minDistance from every stored position. validPosition stays true for an acceptable
     /// point and turns false when any stored point is too close. For example, with minDistance 2, a
     /// candidate at (1,1) next to a stored (0,0) is 1.41 away, so it is drawn again. After
     /// maxAttempts draws, the last candidate is kept and stored anyway.
@@ -58,7 +58,7 @@ public class EnemySpawn : MonoBehaviour
     private Vector3 getRandomPos()
     {
         Vector3 spawnPosition;
-        bool positionError;
+        bool validPosition;
         int attempts = 0;
 
         do
@@ -67,13 +67,13 @@ public class EnemySpawn : MonoBehaviour
             float spawnY = Random.Range(spawnArea.bounds.min.y, spawnArea.bounds.max.y);
             float spawnZ = 0f;
             spawnPosition = new Vector3(spawnX, spawnY, spawnZ);
-            positionError = true;
+            validPosition = true;
 
-            foreach (Vector3 usedPositions in spawnedPositions)
+            foreach (Vector3 usedPosition in spawnedPositions)
             {
-                if (Vector3.Distance(spawnPosition, usedPositions) < minDistance)
+                if (Vector3.Distance(spawnPosition, usedPosition) < minDistance)
                 {
-                    positionError = false;
+                    validPosition = false;
                     break;
                 }
             }
@@ -84,7 +84,7 @@ public class EnemySpawn : MonoBehaviour
                 Debug.LogWarning("Max attempts reached while trying to find a valid position for enemy spawn.");
                 break;
             }
-        } while (!positionError);
+        } while (!validPosition);
 
         // Add the successfully found position to the list
         spawnedPositions.Add(spawnPosition);
